@@ -244,6 +244,7 @@ public class LevelManager : MonoBehaviour
     {
         MadLevelManager.MadLevelProfile.SetCompleted(MadLevelManager.MadLevel.currentLevelName, true);
         completed = true;
+        StartCoroutine(WaitForAnimation());
     }
 
     /// <summary>
