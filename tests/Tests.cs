@@ -70,7 +70,9 @@ public class Jobs
         Assert.DoesNotContain("interstitial", log.ToString());
         Engine.Run(0.2f);
         Assert.Contains("[ads] interstitial 0", log.ToString());
-        Engine.Run(60);
+        Engine.Run(59.8f);
+        Assert.DoesNotContain("interstitial 4", log.ToString());
+        Engine.Run(0.2f);
         Assert.EndsWith("[ads] interstitial 4\n", log.ToString());
     }
 
@@ -200,13 +202,13 @@ public class Jobs
         Assert.Equal(0, birds[0].Indextarget);
         void Send(EageleController bird)
         {
-            Player.position = bird.transform.position;
+            Player.position = bird.transform.position + At(0, 3.5f);
             Engine.Step();
         }
         Send(birds[0]);
-        Engine.Run(13);
-        Assert.True(lm.Crows == 2 && !setting.ScaryCrow.activeSelf && birds[0] == null);
         Send(birds[1]);
+        Engine.Run(13);
+        Assert.True(lm.Crows == 1 && !setting.ScaryCrow.activeSelf && birds[0] == null);
         Send(birds[2]);
         Engine.Run(13);
         Assert.Equal(0, lm.Crows);
@@ -225,7 +227,7 @@ public class Jobs
             Engine.Step();
             return prompt.ScCart.activeSelf;
         }
-        Assert.Equal(new[] { false, false, true, true, false }, new[] { Shown(-20), Shown(-13), Shown(-11), Shown(-13), Shown(-16) });
+        Assert.Equal(new[] { false, false, true, true, false, true }, new[] { Shown(-20), Shown(-13), Shown(-11), Shown(-13), Shown(-16), Shown(-11) });
         lm.Completed = true;
         Assert.False(Shown(-11));
         lm.Completed = false;
