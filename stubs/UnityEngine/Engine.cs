@@ -32,15 +32,9 @@ namespace UnityEngine
             Behaviour[] fresh;
             while ((fresh = Live().Where(b => !b.started).ToArray()).Length > 0)
             {
-                foreach (Behaviour b in fresh)
-                {
-                    b.started = true;
-                    Call(b, "Awake");
-                }
-                foreach (Behaviour b in fresh)
-                {
-                    Call(b, "Start");
-                }
+                Array.ForEach(fresh, b => b.started = true);
+                Array.ForEach(fresh, b => Call(b, "Awake"));
+                Array.ForEach(fresh, b => Call(b, "Start"));
             }
             Live().ToList().ForEach(b => Call(b, "Update"));
             Live().ToList().ForEach(b => Call(b, "LateUpdate"));
@@ -140,13 +134,7 @@ namespace UnityEngine
         {
             foreach (var (self, other) in new[] { pair, (pair.b, pair.a) })
             {
-                foreach (MonoBehaviour b in self.gameObject.components.OfType<MonoBehaviour>().ToArray())
-                {
-                    if (Alive(other))
-                    {
-                        Call(b, message, other);
-                    }
-                }
+                self.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(b => Call(b, message, other));
             }
         }
     }
