@@ -66,7 +66,11 @@ Vector3 Target()
     {
         return GameObject.Find(lm.LevelIndex == 1 ? "EatSpot" : "Home").transform.position;
     }
-    for (int i = 0; i < 3 && !setting.ScaryCrow.activeSelf; i++)
+    if (setting.ScaryCrow.activeSelf)
+    {
+        return new Vector3();
+    }
+    for (int i = 0; i < 3; i++)
     {
         GameObject bird = GameObject.Find("Crow " + i);
         if (bird != null && !bird.GetComponent<EageleController>().FarPlayer)
@@ -74,5 +78,5 @@ Vector3 Target()
             return bird.transform.position;
         }
     }
-    return setting.ScaryCrow.activeSelf ? new Vector3() : setting.PlayerC.position;
+    return setting.PlayerC.position;
 }
