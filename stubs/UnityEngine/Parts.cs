@@ -67,7 +67,11 @@ namespace UnityEngine.AI
         public bool isStopped;
         Vector3? destination;
 
-        public bool SetDestination(Vector3 target) => (destination = target) != null;
+        public bool SetDestination(Vector3 target)
+        {
+            destination = target;
+            return true;
+        }
 
         public float remainingDistance => destination == null ? 0 : Vector3.Distance(transform.position, destination.Value);
 
