@@ -31,10 +31,13 @@ public class Sheep_GoatCOntroller : MonoBehaviour
 
     IEnumerator Wait_Move()
     {
-        // Stays idle for 5 s, then runs to the eating spot.
+        // Stays idle for 5 s, then runs to the eating spot unless the player has sent it away.
         yield return new WaitForSeconds(5);
-        agent.SetDestination(WayPointsC[0].position);
-        GetComponent<Animation>().CrossFade(Run.name);
+        if (!GoHome)
+        {
+            agent.SetDestination(WayPointsC[0].position);
+            GetComponent<Animation>().CrossFade(Run.name);
+        }
     }
 
     void Update()
@@ -53,7 +56,7 @@ public class Sheep_GoatCOntroller : MonoBehaviour
 
     private void OnTriggerStay(Collider Other)
     {
-        if (Other.gameObject.name == WayPointsC[0].name)
+        if (Other.gameObject.name == WayPointsC[0].name && !GoHome)
         {
             GoHome = false;
             transform.GetComponent<Animation>().CrossFade(Eat.name);

@@ -244,16 +244,21 @@ public class Jobs
         Play(1, 1);
         Sheep_GoatCOntroller sheep = Find<Sheep_GoatCOntroller>("Sheep 0");
         Vector3 start = sheep.transform.position;
+        // The goat, sent away before its 5 s are up, goes to the pen first and is not back when the sheep eat.
+        Player.position = At(8, 28);
         Engine.Run(3.9f);
         Assert.Equal(start, sheep.transform.position);
         Engine.Run(8);
         Assert.True(sheep.GetComponent<Animation>().IsPlaying("eat"));
         float fill = LevelSetting.ins.CropBar.fillAmount;
         Engine.Step();
-        Assert.Equal(fill + 3 * 0.0002f, LevelSetting.ins.CropBar.fillAmount, 5);
+        Assert.Equal(fill + 2 * 0.0002f, LevelSetting.ins.CropBar.fillAmount, 5);
+        Assert.False(Find<Sheep_GoatCOntroller>("Goat").GoHome);
         Player.position = At(0, -5);
         Engine.Step();
-        Assert.True(sheep.GoHome);
+        fill = LevelSetting.ins.CropBar.fillAmount;
+        Engine.Step();
+        Assert.Equal((true, fill), (sheep.GoHome, LevelSetting.ins.CropBar.fillAmount));
         Player.position = At(22, 0);
         Engine.Run(10);
         Assert.True(sheep.agent.isStopped && sheep.GetComponent<Animation>().IsPlaying("idle"));
