@@ -14,13 +14,13 @@ public class IllAnimals : MonoBehaviour
     void Start()
     {
         agent = GetComponent<NavMeshAgent>();
-        StartCoroutine("WAit_SetDEstination");
+        StartCoroutine("Wait_SetDestination");
     }
 
     /// <summary>
     /// Waits 0.5 s, then sends the animal once to wayc. The destination is not updated afterwards.
     /// </summary>
-    IEnumerator WAit_SetDEstination()
+    IEnumerator Wait_SetDestination()
     {
         yield return new WaitForSeconds(.5f);
         agent.SetDestination(wayc.position);
