@@ -66,17 +66,17 @@ public class LevelManager : MonoBehaviour
         TotalScore = PlayerPrefs.GetInt("TotalScore");
 
         ConsoliAds.Instance.ShowBanner(5);
-        StartCoroutine(FbAddCall());
-        StartCoroutine(APploveAddCall());
+        StartCoroutine(FbAdCall());
+        StartCoroutine(AppLovinAdCall());
     }
 
-    IEnumerator FbAddCall()
+    IEnumerator FbAdCall()
     {
         yield return new WaitForSeconds(70);
         ConsoliAds.Instance.ShowInterstitial(0);
     }
 
-    IEnumerator APploveAddCall()
+    IEnumerator AppLovinAdCall()
     {
         yield return new WaitForSeconds(130);
         ConsoliAds.Instance.ShowInterstitial(4);
