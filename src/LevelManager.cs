@@ -130,8 +130,7 @@ public class LevelManager : MonoBehaviour
             // Example: 125.4 s gives 2 minutes and 5 seconds, shown as "2:05".
             int minutes = Mathf.FloorToInt(myTimer / 60);
             int seconds = Mathf.FloorToInt(myTimer - minutes * 60);
-            string textTime = string.Format("{0:0}:{1:00}", minutes, seconds);
-            TimerText.text = textTime;
+            TimerText.text = string.Format("{0:0}:{1:00}", minutes, seconds);
         }
 
         // The timer running out ends the level once: it fails unless SUccessTime was set, in which
@@ -158,10 +157,9 @@ public class LevelManager : MonoBehaviour
     IEnumerator Wait_Success()
     {
         // Reward is 350 plus 250 per level index, so level 2 adds 850.
-        int Bonus = LevelIndex * 250;
         // The score is saved before the 3 s delay, so it is kept even if the scene is left early.
         // Setting Completed halts the timer outcome.
-        PlayerPrefs.SetInt("TotalScore", TotalScore + 350 + Bonus);
+        PlayerPrefs.SetInt("TotalScore", TotalScore + 350 + LevelIndex * 250);
         TotalScore = PlayerPrefs.GetInt("TotalScore");
         SuccessScore.text = TotalScore + " $";
         Completed = true;
@@ -224,9 +222,7 @@ public class LevelManager : MonoBehaviour
     public void Home()
     {
         // Removes the persistent music object before returning to the main menu.
-        GameObject MUsic = GameObject.Find("MusicManager");
-
-        Destroy(MUsic);
+        Destroy(GameObject.Find("MusicManager"));
         Application.LoadLevel("MainMenu");
     }
     public void Restart()
