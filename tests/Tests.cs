@@ -1,5 +1,5 @@
-// A test a job of ../shared/design.md, through the game's scripts and the example's scenes, and the
-// rules that the jobs rest on.
+// One test for each thing the game does, through the game's scripts and the example's scenes, and
+// the rules those rest on.
 using System;
 using System.IO;
 using Invector.CharacterController;
@@ -11,11 +11,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class Jobs
+public class GameTests
 {
     readonly StringWriter log = new StringWriter();
 
-    public Jobs()
+    public GameTests()
     {
         Engine.Reset();
         Console.SetOut(log);
