@@ -169,14 +169,13 @@ public class LevelManager : MonoBehaviour
         MarkLevelCompleted();
     }
 
-    public void LevelUp(bool Completed)
+    public void LevelUp(bool Success)
     {
-        // Completed here is the parameter, which hides the field. The field is set inside
-        // Wait_Success.
-        if (Completed)
+        // The Completed field is set inside Wait_Success.
+        if (Success)
         {
             StartCoroutine("Wait_Success");
-            Completed = false;
+            Success = false;
         }
     }
 
